@@ -494,7 +494,8 @@ namespace SEMI_T7
                                 if (strFileExtension == ".svg")  // SVG
                                 {
                                     string sdData = strSVGwithHeader.ToString();
-                                    stream.Write(Encoding.ASCII.GetBytes(sdData));
+                                    byte[] bytes = Encoding.ASCII.GetBytes(sdData);
+                                    stream.Write(bytes, 0, bytes.Length);
                                 }
                                 else
                                 {
