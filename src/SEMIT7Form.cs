@@ -128,14 +128,14 @@ namespace SEMI_T7
         }
 
         /// <summary>
-        /// Registry.GetValue returns null only when the key itself is missing. A missing value
-        /// under an existing key returns the default given. The LicenseCode lookup therefore acts
-        /// as a first-run test that seeds every setting with the field defaults.
+        /// The LicenseCode lookup passes null as its default, so a missing key (or value) returns
+        /// null on Windows and Mono alike. It therefore acts as a first-run test that seeds every
+        /// setting with the field defaults.
         /// </summary>
         private bool GetRegistryValue()
         {
             object registryValue = Microsoft.Win32.Registry.GetValue("HKEY_CURRENT_USER\\SOFTWARE\\Pelsania\\SEMIT7\\",
-                "LicenseCode", 0);
+                "LicenseCode", null);
 
             // If no value, then initial it. Otherwise get the value.
             if (registryValue == null)
