@@ -1371,6 +1371,7 @@ namespace SEMI_T7
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(7F, 15F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.Font = new System.Drawing.Font("Segoe UI", 9F);
             this.ClientSize = new System.Drawing.Size(784, 461);
             this.Controls.Add(this.FilledCheckBox);
             this.Controls.Add(this.groupBox1);
