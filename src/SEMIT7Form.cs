@@ -218,12 +218,12 @@ namespace SEMI_T7
         {
             string strData = DataTextBox.Text;
 
-            // Only the text from the first line break onward is kept, including the "\r\n" itself.
+            // Only the first line, up to the first line break, is previewed.
             // n > 0 means a break at position 0 is ignored.
             int n = strData.IndexOf("\r\n");
             if (n > 0)
             {
-                strData = strData.Substring(n);
+                strData = strData.Substring(0, n);
             }
 
             // These two checks only set a log message. Generation carries on, and a later message
