@@ -256,8 +256,8 @@ namespace SEMI_T7
             // character are dropped, not converted, so "12345678as" keeps just its 8 digits and
             // fails the length check below.
             string szInarr = "-.0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ";
-            int l = 1;
-            int l1 = 0;
+            long l = 1;
+            long l1 = 0;
             StringBuilder szInarr1 = new StringBuilder("");
             for (i = 0; i < szInpara.Length; i++)
             {
@@ -284,7 +284,7 @@ namespace SEMI_T7
             }
             // The check characters are picked so that the full weighted sum becomes a multiple of
             // 59. If the remainder is already 0, the placeholders 'A0' stand as they are.
-            k = l1 % 59;
+            k = (int)(l1 % 59);
             if (k != 0)
             {
                 // k is the amount that must be added to the sum, from 1 to 58. Index 11 has weight
