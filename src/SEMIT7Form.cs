@@ -216,7 +216,8 @@ namespace SEMI_T7
 
         private void GenerateButton_Click(object sender, EventArgs e)
         {
-            string strData = DataTextBox.Text;
+            // A line break typed under Mono is "\n": every break is read as "\r\n".
+            string strData = DataTextBox.Text.Replace("\r\n", "\n").Replace("\n", "\r\n");
 
             // Only the first line, up to the first line break, is previewed.
             // n > 0 means a break at position 0 is ignored.
@@ -933,7 +934,8 @@ namespace SEMI_T7
                 return;
             }
 
-            string strData = DataTextBox.Text;
+            // A line break typed under Mono is "\n": every break is read as "\r\n".
+            string strData = DataTextBox.Text.Replace("\r\n", "\n").Replace("\n", "\r\n");
             string strName = string.Empty;
 
             // Find the "line feed" sequence.

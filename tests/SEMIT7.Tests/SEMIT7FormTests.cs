@@ -98,7 +98,8 @@ namespace SEMIT7.Tests
         [InlineData("12345678AS", "12345678ASA4")]
         [InlineData("10000062AS", "10000062ASA0")]
         [InlineData("12345678as", "000000000000")]
-        [InlineData("12345678AS\r\n98765432WE", "12345678ASA4")]
+        // "\n" is what a line break typed under Mono gives.
+        [InlineData("12345678AS\n98765432WE", "12345678ASA4")]
         [InlineData("12345678AS\r\n98765432WE\r\n00000000AS", "12345678ASA4")]
         public void RefreshPreviewsTheFirstLineAsItsM12Code(string data, string code)
         {
@@ -119,7 +120,7 @@ namespace SEMIT7.Tests
         public void ExportWritesOneDemoPngALineThatReadsBack()
         {
             Open();
-            Click("ExportButton", "12345678AS\r\n98765432WE");
+            Click("ExportButton", "12345678AS\n98765432WE");
 
             string[] files = Directory.GetFiles(folder);
             Array.Sort(files);
