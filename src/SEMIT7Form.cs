@@ -265,7 +265,7 @@ namespace SEMI_T7
                 if (szInarr.IndexOf(szInpara[i]) >= 0) szInarr1.Append(szInpara[i]);
             }
             // Fewer than 10 usable characters gives twelve zeros instead of a coded string.
-            // EncodeDPI still accepts this, because its only check is for a length of 12.
+            // EncodeDPI refuses this; Refresh previews it.
             if (szInarr1.Length < 10)
             {
                 szInarr1 = new StringBuilder("000000000000");
@@ -361,10 +361,12 @@ namespace SEMI_T7
                         using (MemoryStream memStream = new MemoryStream(data.ToArray()))
                         {
                             // The PNG bytes are decoded into a GDI+ Bitmap because PictureBox
-                            // cannot show a SkiaSharp image. The previous Image is replaced
-                            // without being disposed here.
+                            // cannot show a SkiaSharp image. The previous Image is disposed
+                            // once it is replaced.
                             Bitmap bigBitmap = new Bitmap(memStream, false);
+                            Image previousImage = BarcodeImageBox.Image;
                             BarcodeImageBox.Image = bigBitmap;
+                            if (previousImage != null) previousImage.Dispose();
                         }
                     }
                 }
@@ -388,9 +390,8 @@ namespace SEMI_T7
         {
             string strOrigin = _text;
 
-            // Only 12-character SEMIM12 output is exported. Its twelve-zero failure result also
-            // passes this check.
-            if (_text.Length != 12)
+            // Only 12-character SEMIM12 output is exported, not its twelve-zero failure result.
+            if (_text.Length != 12 || _text == "000000000000")
             {
                 LogMessageTextBox.Text = "Incorrect data length. Please check.";
                 return;
@@ -555,6 +556,8 @@ namespace SEMI_T7
                     dmg.DrawLine(new SKPoint(x, y), new SKPoint(x, y + fUnit), brush);
                 }
             }
+
+            brush.Dispose();
         }
 
         private void DrawMi(ref StringBuilder str, float x, float y, float fUnit, bool _bCircle, bool _bShapeFilled)
@@ -962,8 +965,8 @@ namespace SEMI_T7
                 }
             }
 
-            // The final piece is exported even if it is empty. SEMIM12 then yields zeros and
-            // EncodeDPI logs the result.
+            // The final piece goes to EncodeDPI even if it is empty. SEMIM12 then yields zeros,
+            // which EncodeDPI refuses.
             SetSize(_dmTargetSize);
             EncodeDPI(SEMIM12(strData));
         }
