@@ -33,7 +33,7 @@ namespace SEMI_T7
         public static bool bLicensed = false;
         private static string strLicenseCode = string.Empty;
         private GroupBox groupBox1;
-        private RadioButton SquaerRdioButton;
+        private RadioButton SquareRadioButton;
         private RadioButton CircleRadioButton;
         /// <summary>
         /// This value is passed as option_2 to the encoder for the symbol size. GetTargetSize
@@ -94,7 +94,7 @@ namespace SEMI_T7
             // Set these value using registry
             ResolutionComboBox.SelectedIndex = nResolution;
             CircleRadioButton.Checked = bShapeCircle;
-            SquaerRdioButton.Checked = !bShapeCircle;
+            SquareRadioButton.Checked = !bShapeCircle;
             FilledCheckBox.Checked = bFilled;
 
             ResolutionComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
@@ -1139,7 +1139,7 @@ namespace SEMI_T7
             {
                 bShapeCircle = true;
                 CircleRadioButton.Checked = true;
-                SquaerRdioButton.Checked = false;
+                SquareRadioButton.Checked = false;
             }
         }
 
@@ -1147,13 +1147,13 @@ namespace SEMI_T7
         /// This one is wired to CheckedChanged. The guard on bShapeCircle stops the nested Checked
         /// assignments from looping.
         /// </summary>
-        private void SquaerRdioButton_CheckedChanged(object sender, EventArgs e)
+        private void SquareRadioButton_CheckedChanged(object sender, EventArgs e)
         {
             if (bShapeCircle != false)
             {
                 bShapeCircle = false;
                 CircleRadioButton.Checked = false;
-                SquaerRdioButton.Checked = true;
+                SquareRadioButton.Checked = true;
             }
         }
 
@@ -1183,7 +1183,7 @@ namespace SEMI_T7
             this.LicenseButton = new System.Windows.Forms.Button();
             this.LicenseTextBox = new System.Windows.Forms.TextBox();
             this.groupBox1 = new System.Windows.Forms.GroupBox();
-            this.SquaerRdioButton = new System.Windows.Forms.RadioButton();
+            this.SquareRadioButton = new System.Windows.Forms.RadioButton();
             this.CircleRadioButton = new System.Windows.Forms.RadioButton();
             this.FilledCheckBox = new System.Windows.Forms.CheckBox();
             ((System.ComponentModel.ISupportInitialize)(this.BarcodeImageBox)).BeginInit();
@@ -1328,7 +1328,7 @@ namespace SEMI_T7
             // 
             // groupBox1
             // 
-            this.groupBox1.Controls.Add(this.SquaerRdioButton);
+            this.groupBox1.Controls.Add(this.SquareRadioButton);
             this.groupBox1.Controls.Add(this.CircleRadioButton);
             this.groupBox1.Location = new System.Drawing.Point(605, 190);
             this.groupBox1.Name = "groupBox1";
@@ -1337,17 +1337,17 @@ namespace SEMI_T7
             this.groupBox1.TabStop = false;
             this.groupBox1.Text = "Shape";
             // 
-            // SquaerRdioButton
+            // SquareRadioButton
             // 
-            this.SquaerRdioButton.AutoSize = true;
-            this.SquaerRdioButton.Location = new System.Drawing.Point(100, 22);
-            this.SquaerRdioButton.Name = "SquaerRdioButton";
-            this.SquaerRdioButton.Size = new System.Drawing.Size(61, 19);
-            this.SquaerRdioButton.TabIndex = 1;
-            this.SquaerRdioButton.TabStop = true;
-            this.SquaerRdioButton.Text = "Square";
-            this.SquaerRdioButton.UseVisualStyleBackColor = true;
-            this.SquaerRdioButton.CheckedChanged += new System.EventHandler(this.SquaerRdioButton_CheckedChanged);
+            this.SquareRadioButton.AutoSize = true;
+            this.SquareRadioButton.Location = new System.Drawing.Point(100, 22);
+            this.SquareRadioButton.Name = "SquareRadioButton";
+            this.SquareRadioButton.Size = new System.Drawing.Size(61, 19);
+            this.SquareRadioButton.TabIndex = 1;
+            this.SquareRadioButton.TabStop = true;
+            this.SquareRadioButton.Text = "Square";
+            this.SquareRadioButton.UseVisualStyleBackColor = true;
+            this.SquareRadioButton.CheckedChanged += new System.EventHandler(this.SquareRadioButton_CheckedChanged);
             // 
             // CircleRadioButton
             // 

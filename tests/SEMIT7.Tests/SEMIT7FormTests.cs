@@ -68,7 +68,7 @@ namespace SEMIT7.Tests
             Open(prepareSettings: false);
             Assert.Equal("600", Find<ComboBox>("ResolutionComboBox").Text);
             Assert.Equal("PNG", Find<ComboBox>("FormatComboBox").Text);
-            Assert.True(Find<RadioButton>("SquaerRdioButton").Checked);
+            Assert.True(Find<RadioButton>("SquareRadioButton").Checked);
             Assert.True(Find<CheckBox>("FilledCheckBox").Checked);
             Assert.Equal(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), Find<TextBox>("FolderTextBox").Text);
         }
@@ -89,7 +89,7 @@ namespace SEMIT7.Tests
             Assert.Equal("1200", Find<ComboBox>("ResolutionComboBox").Text);
             Assert.Equal("JPeg", Find<ComboBox>("FormatComboBox").Text);
             Assert.True(Find<RadioButton>("CircleRadioButton").Checked);
-            Assert.False(Find<RadioButton>("SquaerRdioButton").Checked);
+            Assert.False(Find<RadioButton>("SquareRadioButton").Checked);
             Assert.False(Find<CheckBox>("FilledCheckBox").Checked);
             Assert.Equal(folder, Find<TextBox>("FolderTextBox").Text);
         }
