@@ -1117,7 +1117,7 @@ namespace SEMI_T7
         /// reading Checked. It relies on the box starting in step with bFilled, which the
         /// constructor sets.
         /// </summary>
-        private void FilledCheckBox_CheckedChanged(object sender, EventArgs e)
+        private void FilledCheckBox_Click(object sender, EventArgs e)
         {
             if (bFilled == true)
             {
@@ -1133,7 +1133,7 @@ namespace SEMI_T7
         /// This handler is wired to Click, so setting Checked in code does not re-enter it. The
         /// other button is cleared by hand to keep exactly one shape selected.
         /// </summary>
-        private void CircleRadioButton_CheckedChanged(object sender, EventArgs e)
+        private void CircleRadioButton_Click(object sender, EventArgs e)
         {
             if (bShapeCircle != true)
             {
@@ -1359,7 +1359,7 @@ namespace SEMI_T7
             this.CircleRadioButton.TabStop = true;
             this.CircleRadioButton.Text = "Circle";
             this.CircleRadioButton.UseVisualStyleBackColor = true;
-            this.CircleRadioButton.Click += new System.EventHandler(this.CircleRadioButton_CheckedChanged);
+            this.CircleRadioButton.Click += new System.EventHandler(this.CircleRadioButton_Click);
             // 
             // FilledCheckBox
             // 
@@ -1370,7 +1370,7 @@ namespace SEMI_T7
             this.FilledCheckBox.TabIndex = 19;
             this.FilledCheckBox.Text = "Filled";
             this.FilledCheckBox.UseVisualStyleBackColor = true;
-            this.FilledCheckBox.Click += new System.EventHandler(this.FilledCheckBox_CheckedChanged);
+            this.FilledCheckBox.Click += new System.EventHandler(this.FilledCheckBox_Click);
             // 
             // SEMIT7Form
             // 
