@@ -249,43 +249,43 @@ namespace SEMI_T7
             return _dmTargetSize;
         }
 
-        private string SEMIM12(string szInpara)
+        private string SEMIM12(string szInput)
         {
 
             int i, j, k = 0;
             // Only these characters survive into the payload. Lowercase letters and any other
             // character are dropped, not converted, so "12345678as" keeps just its 8 digits and
             // fails the length check below.
-            string szInarr = "-.0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ";
-            long l = 1;
-            long l1 = 0;
-            StringBuilder szInarr1 = new StringBuilder("");
-            for (i = 0; i < szInpara.Length; i++)
+            string szValidChars = "-.0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ";
+            long lWeight = 1;
+            long lSum = 0;
+            StringBuilder szCode = new StringBuilder("");
+            for (i = 0; i < szInput.Length; i++)
             {
-                if (szInarr.IndexOf(szInpara[i]) >= 0) szInarr1.Append(szInpara[i]);
+                if (szValidChars.IndexOf(szInput[i]) >= 0) szCode.Append(szInput[i]);
             }
             // Fewer than 10 usable characters gives twelve zeros instead of a coded string.
             // EncodeDPI refuses this; Refresh previews it.
-            if (szInarr1.Length < 10)
+            if (szCode.Length < 10)
             {
-                szInarr1 = new StringBuilder("000000000000");
-                return szInarr1.ToString();
+                szCode = new StringBuilder("000000000000");
+                return szCode.ToString();
             }
             // 'A' and '0' hold the two check-character positions so the weighted sum below can be
             // taken over all 12 characters. Both are overwritten when the remainder is not zero.
-            szInarr1.Append('A');
-            szInarr1.Append('0');
+            szCode.Append('A');
+            szCode.Append('0');
             // The weighted sum reads from the last character back to the first. The last character
             // has weight 1, the one before it 8, then 64, and so on. Each character counts as its
             // code minus 32, so '0' counts as 16 and 'A' as 33.
             for (i = 12; i > 0; i--)
             {
-                l1 = l1 + (szInarr1[i - 1] - 32) * l;
-                l = l * 8;
+                lSum = lSum + (szCode[i - 1] - 32) * lWeight;
+                lWeight = lWeight * 8;
             }
             // The check characters are picked so that the full weighted sum becomes a multiple of
             // 59. If the remainder is already 0, the placeholders 'A0' stand as they are.
-            k = (int)(l1 % 59);
+            k = (int)(lSum % 59);
             if (k != 0)
             {
                 // k is the amount that must be added to the sum, from 1 to 58. Index 11 has weight
@@ -294,18 +294,18 @@ namespace SEMI_T7
                 // the tail becomes "B5", which adds 5 + 8 × 1 = 13.
                 k = 59 - k;
                 j = k % 8;
-                szInarr1[11] = Convert.ToChar(j + Convert.ToInt32('0'));
+                szCode[11] = Convert.ToChar(j + Convert.ToInt32('0'));
                 // k is at most 58, so k1 is at most 7 and index 10 stays within 'A'..'H'. j stays
                 // within '0'..'7'.
                 int k1 = (k - k % 8) / 8;
-                szInarr1[10] = Convert.ToChar(k1 + Convert.ToInt32('A'));
+                szCode[10] = Convert.ToChar(k1 + Convert.ToInt32('A'));
             }
-            return szInarr1.ToString();
+            return szCode.ToString();
         }
 
         private void Encode(string _text)
         {
-            string str_mp = string.Empty;
+            string strMapping = string.Empty;
             CRUFLBCSNet.Common.common.barcode my_barcode = new CRUFLBCSNet.Common.common.barcode();
             int i;
             int j;
@@ -333,7 +333,7 @@ namespace SEMI_T7
                 DataMatrixEncoder.Encodation.DTM_AUTO, true) <= 0)
             {
                 // mapping_data is the column and band string that DrawDataMatrix reads.
-                str_mp = my_barcode.mapping_data; //no space, no quiet zone
+                strMapping = my_barcode.mapping_data; //no space, no quiet zone
 
                 try
                 {
@@ -351,7 +351,7 @@ namespace SEMI_T7
                         float fStretch = fWidth * fPPI * fCoefficient / BarcodeImageBox.Width ;
                         dmg.Scale(fStretch);
 
-                        DrawDataMatrix(str_mp, dmg, new Point(0, 0), _pixel * fPPI, bShapeCircle, bFilled);
+                        DrawDataMatrix(strMapping, dmg, new Point(0, 0), _pixel * fPPI, bShapeCircle, bFilled);
 
                         // PNG is the default format
                         SKEncodedImageFormat skFormat = SKEncodedImageFormat.Png;
@@ -414,7 +414,7 @@ namespace SEMI_T7
 
             StringBuilder strSVGwithHeader = new StringBuilder("");
             string strName = _text;
-            string str_mp = string.Empty;
+            string strMapping = string.Empty;
             CRUFLBCSNet.Common.common.barcode my_barcode = new CRUFLBCSNet.Common.common.barcode();
             int i;
             int j;
@@ -437,7 +437,7 @@ namespace SEMI_T7
             if (my_matrix.data_matrix_200(ref my_barcode, _text, _text.Length,
                 DataMatrixEncoder.Encodation.DTM_AUTO, true) <= 0)
             {
-                str_mp = my_barcode.mapping_data; //no space, no quiet zone
+                strMapping = my_barcode.mapping_data; //no space, no quiet zone
 
                 try
                 {
@@ -461,18 +461,18 @@ namespace SEMI_T7
                         switch (_nFormat)
                         {
                             case 0:
-                                DrawDataMatrix(str_mp, dmg, new Point(0, 0), _pixel * fDPI, bShapeCircle, bFilled);
+                                DrawDataMatrix(strMapping, dmg, new Point(0, 0), _pixel * fDPI, bShapeCircle, bFilled);
                                 skFormat = SKEncodedImageFormat.Png;
                                 strFileExtension = ".png";
                                 break;
                             case 1:
-                                DrawDataMatrix(str_mp, dmg, new Point(0, 0), _pixel * fDPI, bShapeCircle, bFilled);
+                                DrawDataMatrix(strMapping, dmg, new Point(0, 0), _pixel * fDPI, bShapeCircle, bFilled);
                                 skFormat = SKEncodedImageFormat.Jpeg;
                                 strFileExtension = ".jpg";
                                 break;
                             case 3:
                             default:
-                                DrawDataMatrix(str_mp, ref strSVGwithHeader, new Point(0, 0), _pixel * fDPI, bShapeCircle, bFilled);
+                                DrawDataMatrix(strMapping, ref strSVGwithHeader, new Point(0, 0), _pixel * fDPI, bShapeCircle, bFilled);
                                 strFileExtension = ".svg";
                                 strSVGwithHeader.Append("</svg>");
                                 // Image size it samwe as inputed, but content is blank due to licensing
