@@ -268,8 +268,7 @@ namespace SEMI_T7
             // EncodeDPI refuses this; Refresh previews it.
             if (szCode.Length < 10)
             {
-                szCode = new StringBuilder("000000000000");
-                return szCode.ToString();
+                return "000000000000";
             }
             // 'A' and '0' hold the two check-character positions so the weighted sum below can be
             // taken over all 12 characters. Both are overwritten when the remainder is not zero.
@@ -294,11 +293,11 @@ namespace SEMI_T7
                 // the tail becomes "B5", which adds 5 + 8 × 1 = 13.
                 k = 59 - k;
                 j = k % 8;
-                szCode[11] = Convert.ToChar(j + Convert.ToInt32('0'));
+                szCode[11] = Convert.ToChar(j + '0');
                 // k is at most 58, so k1 is at most 7 and index 10 stays within 'A'..'H'. j stays
                 // within '0'..'7'.
                 int k1 = (k - k % 8) / 8;
-                szCode[10] = Convert.ToChar(k1 + Convert.ToInt32('A'));
+                szCode[10] = Convert.ToChar(k1 + 'A');
             }
             return szCode.ToString();
         }
@@ -314,8 +313,7 @@ namespace SEMI_T7
             my_barcode.option_1 = 1;
             // The encoder gets mode 0, option_1 = 1 and the fixed size from _dmTargetSize.
             // EncodeDPI uses the same settings so that the preview and the exported file match.
-            int nSquareSize = GetTargetSize(_dmTargetSize);
-            my_barcode.option_2 = nSquareSize;
+            my_barcode.option_2 = GetTargetSize(_dmTargetSize);
             my_barcode.encoded_data = new int[146, 144];
             for (i = 0; i < 145; i++)
             {
@@ -353,19 +351,16 @@ namespace SEMI_T7
 
                         DrawDataMatrix(strMapping, dmg, new Point(0, 0), _pixel * fPPI, bShapeCircle, bFilled);
 
-                        // PNG is the default format
-                        SKEncodedImageFormat skFormat = SKEncodedImageFormat.Png;
-
+                        // The preview is encoded as PNG.
                         using (SKImage image = surface.Snapshot())
-                        using (SKData data = image.Encode(skFormat, 100)) // this will have quality with JPEG
+                        using (SKData data = image.Encode(SKEncodedImageFormat.Png, 100))
                         using (MemoryStream memStream = new MemoryStream(data.ToArray()))
                         {
                             // The PNG bytes are decoded into a GDI+ Bitmap because PictureBox
                             // cannot show a SkiaSharp image. The previous Image is disposed
                             // once it is replaced.
-                            Bitmap bigBitmap = new Bitmap(memStream, false);
                             Image previousImage = BarcodeImageBox.Image;
-                            BarcodeImageBox.Image = bigBitmap;
+                            BarcodeImageBox.Image = new Bitmap(memStream, false);
                             if (previousImage != null) previousImage.Dispose();
                         }
                     }
@@ -421,8 +416,7 @@ namespace SEMI_T7
 
             my_barcode.input_mode = 0;
             my_barcode.option_1 = 1;
-            int nSquareSize = GetTargetSize(_dmTargetSize);
-            my_barcode.option_2 = nSquareSize;
+            my_barcode.option_2 = GetTargetSize(_dmTargetSize);
             my_barcode.encoded_data = new int[146, 144];
             for (i = 0; i < 145; i++)
             {
@@ -495,8 +489,7 @@ namespace SEMI_T7
                             {
                                 if (strFileExtension == ".svg")  // SVG
                                 {
-                                    string sdData = strSVGwithHeader.ToString();
-                                    byte[] bytes = Encoding.ASCII.GetBytes(sdData);
+                                    byte[] bytes = Encoding.ASCII.GetBytes(strSVGwithHeader.ToString());
                                     stream.Write(bytes, 0, bytes.Length);
                                 }
                                 else
