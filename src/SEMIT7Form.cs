@@ -39,7 +39,7 @@ namespace SEMI_T7
         /// This value is passed as option_2 to the encoder for the symbol size. GetTargetSize
         /// always returns this field, whatever argument it is given.
         /// </summary>
-        private readonly int _dmTargetSize = 26;   //  26x16 image size, 26x32 with white border.
+        private readonly int _dmTargetSize = 26;   // 26 selects the 8 x 32 rectangle.
         private string _strFolder = string.Empty;
         /// <summary>
         /// This is the module edge in the same units as fWidth and fHeight. Multiplied by the
